@@ -35,6 +35,7 @@ namespace FixVRFilelist
 			this.txtSelectedDirectory = new System.Windows.Forms.TextBox();
 			this.txtOutput = new System.Windows.Forms.TextBox();
 			this.lblStatus = new System.Windows.Forms.Label();
+			this.btnViewLog = new System.Windows.Forms.Button();
 			this.SuspendLayout();
 			this.btnSelectFile.Location = new System.Drawing.Point(117, 12);
 			this.btnSelectFile.Margin = new System.Windows.Forms.Padding(3, 4, 3, 4);
@@ -106,6 +107,17 @@ namespace FixVRFilelist
 			this.lblStatus.TabIndex = 4;
 			this.lblStatus.TextAlign = System.Drawing.ContentAlignment.MiddleCenter;
 			// 
+			// btnViewLog
+			// 
+			this.btnViewLog.Location = new System.Drawing.Point(680, 112);
+			this.btnViewLog.Margin = new System.Windows.Forms.Padding(3, 4, 3, 4);
+			this.btnViewLog.Name = "btnViewLog";
+			this.btnViewLog.Size = new System.Drawing.Size(87, 32);
+			this.btnViewLog.TabIndex = 1;
+			this.btnViewLog.Text = "View log";
+			this.btnViewLog.UseVisualStyleBackColor = true;
+			this.btnViewLog.Click += new System.EventHandler(this.btnViewLog_Click);
+			// 
 			// frmMain
 			// 
 			this.AutoScaleDimensions = new System.Drawing.SizeF(7F, 18F);
@@ -117,6 +129,7 @@ namespace FixVRFilelist
 			this.Controls.Add(this.chkSubdirectories);
 			this.Controls.Add(this.btnFix);
 			this.Controls.Add(this.btnSelectFile);
+			this.Controls.Add(this.btnViewLog);
 			this.Font = new System.Drawing.Font("Trebuchet MS", 9.75F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
 			this.FormBorderStyle = System.Windows.Forms.FormBorderStyle.FixedSingle;
 			this.Icon = ((System.Drawing.Icon)(resources.GetObject("$this.Icon")));
@@ -140,5 +153,6 @@ namespace FixVRFilelist
 		private System.Windows.Forms.TextBox txtSelectedDirectory;
 		private System.Windows.Forms.TextBox txtOutput;
 		private System.Windows.Forms.Label lblStatus;
+		private System.Windows.Forms.Button btnViewLog;
 	}
 }

@@ -63,6 +63,12 @@ namespace FixVRFilelist
 			ValidateDirectory();
 		}
 
+		// view log
+		private void btnViewLog_Click(object sender, EventArgs e)
+		{
+			ShowLogFile();
+		}
+
 		// validation
 		private void ValidateDirectory()
 		{
