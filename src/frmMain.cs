@@ -400,7 +400,7 @@ namespace FixVRFilelist
 				StringBuilder entry = new StringBuilder();
 				// A blank line goes before every entry except the first, which keeps the entries
 				// apart in the output box.
-				if (txtOutput.Lines.Count() > 0) entry.AppendLine();
+				if (txtOutput.Lines.Count() > 0) entry.AppendLine().AppendLine();
 
 				entry.AppendLine("File " + procno + " of " + data.filecount);
 				entry.AppendLine("\t" + data.filename_filelist + " sample count: " + data.samples_filelist);
