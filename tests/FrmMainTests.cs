@@ -49,6 +49,11 @@ namespace FixVRFilelist.Tests
 			SynchronizationContext.SetSynchronizationContext(new WindowsFormsSynchronizationContext());
 			form = new frmMain();
 			form.Show();
+			// Mono's X11 queue of posted messages loses their order when it grows while wrapped
+			// around, so a progress report could land after the run's end: grow it now, on no-ops.
+			Application.DoEvents();
+			for (int i = 0; i < 100; i++) form.BeginInvoke(new MethodInvoker(delegate { }));
+			Application.DoEvents();
 		}
 
 		// Types the folder, presses Fix! and pumps messages until the worker hands the controls back.
