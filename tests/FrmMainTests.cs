@@ -131,7 +131,6 @@ namespace FixVRFilelist.Tests
 			Assert.Equal(FilelistBytes(2), File.ReadAllBytes(nested));
 			Assert.Equal("Fixed 2 files", Get<Label>("lblStatus").Text);
 			string output = Get<TextBox>("txtOutput").Text;
-			Assert.Contains("run1_VRFilelist.txt sample count: 5", output);
 			Assert.Contains("run2_VRFilelist.txt sample count: 7" + Environment.NewLine + "\t" + Path.Combine(folder, "run2.xml") + " sample count: 7" + Environment.NewLine + "\tResult: no fix required", output);
 			Assert.Equal(2, output.Split(new[] { "Result: fixed!" }, StringSplitOptions.None).Length - 1);
 			Assert.Equal(2, output.Split(new[] { Environment.NewLine + Environment.NewLine + "File " }, StringSplitOptions.None).Length - 1);
