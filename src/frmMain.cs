@@ -423,10 +423,11 @@ namespace FixVRFilelist
 		private void FixComplete(object sender, RunWorkerCompletedEventArgs e)
 		{
 			// e.result is an int set if the thread does what it's supposed to do
-			int completion = (int)e.Result;
+			int completion = e.Error == null ? (int)e.Result : -1;
 
-			// The values match those set in FixingWork: -1 means no file list could be produced, 0
-			// means nothing was written, and any positive value is the number of files fixed.
+			// The values match those set in FixingWork: -1 means no file list could be produced (or
+			// the worker threw, say on a log write, and left no result), 0 means nothing was
+			// written, and any positive value is the number of files fixed.
 			if (completion == -1)
 			{
 				// something went wrong

@@ -162,6 +162,10 @@ namespace FixVRFilelist.Tests
 			Fix(Directory.CreateDirectory(Path.Combine(folder, "empty")).FullName, true);
 			Assert.Equal("No VRFilelist.txt files were found in the selected directory", Get<TextBox>("txtOutput").Text);
 			Assert.Equal("No files were fixed", Get<Label>("lblStatus").Text);
+
+			// a log that another program holds open fails the run, which must still hand the controls back
+			using (new FileStream(LogFilePath, FileMode.Open, FileAccess.Read, FileShare.Read)) Fix(folder, true);
+			Assert.Equal("An error occurred, try selecting a different directory", Get<Label>("lblStatus").Text);
 		}
 
 		[Fact]
