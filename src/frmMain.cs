@@ -274,7 +274,7 @@ namespace FixVRFilelist
 												if (xmlrdr.ReadToFollowing(@"SamplesAcquired"))
 												{
 													// read the element, read as a long integer...
-													samples_xml = (long)xmlrdr.ReadElementContentAsLong();
+													samples_xml = xmlrdr.ReadElementContentAsLong();
 												}
 											}
 											catch (Exception ex)
