@@ -440,7 +440,7 @@ namespace FixVRFilelist
 			}
 			else
 			{
-				lblStatus.Text = "Fixed " + Convert.ToString((int)e.Result) + " file" + ((int)e.Result == 1 ? "" : "s");
+				lblStatus.Text = "Fixed " + Convert.ToString(completion) + " file" + (completion == 1 ? "" : "s");
 			}
 
 			// the work is done so the UI can reenable
